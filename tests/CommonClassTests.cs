@@ -74,8 +74,8 @@ public class CommonClassTests
         Assert.Equal("李四", gv.Rows[1].Cells[1].Text);
 
         CommonClass.BindDatas(gv, Table());
-        Assert.Equal(1, gv.Rows.Count);
-        Assert.Equal(1, gv.Rows[0].Cells.Count);
+        Assert.Single(gv.Rows);
+        Assert.Single(gv.Rows[0].Cells);
         TableCell cell = gv.Rows[0].Cells[0];
         Assert.Equal(2, cell.ColumnSpan);
         Assert.Equal("没有记录！", cell.Text);

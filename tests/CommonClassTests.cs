@@ -59,7 +59,7 @@ public class CommonClassTests
         dt.Columns.Add("id");
         dt.Columns.Add("name");
         for (int i = 0; i < names.Length; i++)
-            dt.Rows.Add(i.ToString(), names[i]);
+            dt.Rows.Add((i + 1).ToString(), names[i]);
         return dt;
     }
 
@@ -101,7 +101,7 @@ public class CommonClassTests
         HtmlSelect hs = new HtmlSelect();
         CommonClass.BindHSDDL(Table("张三"), hs, "name", "id");
         Assert.Equal(new[] { "--请选择--", "张三" }, new[] { hs.Items[0].Text, hs.Items[1].Text });
-        Assert.Equal(new[] { "0", "0" }, new[] { hs.Items[0].Value, hs.Items[1].Value });
+        Assert.Equal(new[] { "0", "1" }, new[] { hs.Items[0].Value, hs.Items[1].Value });
     }
 
     [Fact]

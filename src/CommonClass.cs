@@ -16,7 +16,7 @@ public class CommonClass
     public static void BindDatas(GridView gv, DataTable dt)
     {
         
-        if (dt != null&&dt.Rows .Count !=0)
+        if (dt == null||dt.Rows .Count !=0)
         {
             
             gv.DataSource = dt;
@@ -112,7 +112,7 @@ public class CommonClass
     {
 
         string ip = null;
-        if ( HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null)
+        if ( HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null&& HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"] != null)
             ip =  HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"].ToString();
 
         else

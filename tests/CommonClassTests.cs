@@ -80,6 +80,9 @@ public class CommonClassTests
         Assert.Equal(2, cell.ColumnSpan);
         Assert.Equal("没有记录！", cell.Text);
         Assert.Equal("center", cell.Style["text-align"]);
+
+        CommonClass.BindDatas(gv, null);
+        Assert.Empty(gv.Rows);
     }
 
     [Fact]

@@ -86,14 +86,14 @@ public class CommonClass
         }
     }
     //对控件htmlselect进行数据绑定
-    public static void BindHSDDL(System.Data.DataTable ds, HtmlSelect hs, string textFild, string textValue)
+    public static void BindHSDDL(System.Data.DataTable dt, HtmlSelect hs, string textField, string valueField)
     {
         try
         {
 
-            hs.DataSource = ds;
-            hs.DataTextField = textFild;
-            hs.DataValueField = textValue;
+            hs.DataSource = dt;
+            hs.DataTextField = textField;
+            hs.DataValueField = valueField;
             hs.DataBind();
 
             //对全部项的绑定

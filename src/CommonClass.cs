@@ -28,10 +28,9 @@ public class CommonClass
             gv.DataSource = dt;
             gv.DataBind();
 
-            int index = gv.Columns.Count;
             gv.Rows[0].Cells.Clear();
             gv.Rows[0].Cells.Add(new TableCell());
-            gv.Rows[0].Cells[0].ColumnSpan = index;
+            gv.Rows[0].Cells[0].ColumnSpan = gv.Columns.Count;
             gv.Rows[0].Cells[0].Text = "没有记录！";
             gv.Rows[0].Cells[0].Style.Add("text-align", "center");
           }

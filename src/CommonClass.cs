@@ -112,7 +112,7 @@ public class CommonClass
 
         string ip = null;
         if ( HttpContext.Current.Request.ServerVariables["HTTP_VIA"] != null&& HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"] != null)
-            ip =  HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"].ToString();
+            ip =  HttpContext.Current.Request.ServerVariables["HTTP_X_FORWARDED_FOR"];
 
         else
             ip =  HttpContext.Current.Request.ServerVariables["REMOTE_ADDR"].ToString();
@@ -147,8 +147,8 @@ public class CommonClass
         }
         else if (id == "3")//id=='3' 是面对日期的特殊判断
         {
-            string yearStart = txtField.Split('$')[0].ToString();
-            string yearEnd = txtField.Split('$')[1].ToString();
+            string yearStart = txtField.Split('$')[0];
+            string yearEnd = txtField.Split('$')[1];
             if (yearStart != "" && yearEnd != "")
             {
                 str = sqlField + " between  '" + EscapeSql(yearStart) + "' and '" + EscapeSql(yearEnd) + "'";

@@ -307,18 +307,18 @@ public class CommonClass
         streamIn.Write(data, 0, data.Length);
         streamIn.Position = 0;
 
-        System.IO.Compression.GZipStream ss = new System.IO.Compression.GZipStream(streamIn, CompressionMode.Decompress, true);
+        System.IO.Compression.GZipStream zipStream = new System.IO.Compression.GZipStream(streamIn, CompressionMode.Decompress, true);
         MemoryStream streamOut = new MemoryStream();
         byte[] buffer = new byte[1024];
 
         while (true)
         {
-            int read = ss.Read(buffer, 0, buffer.Length);
+            int read = zipStream.Read(buffer, 0, buffer.Length);
             if (read <= 0)
                 break;
             streamOut.Write(buffer, 0, read);
         }
-        ss.Close();
+        zipStream.Close();
         return streamOut.ToArray();
     }
     #endregion

@@ -42,7 +42,7 @@ public class CommonClass
         {
             if (rb1.Checked == true)
             {
-                return "1"; ;
+                return "1";
             }
             else if (rb2.Checked == true)
             {
